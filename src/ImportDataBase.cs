@@ -138,10 +138,9 @@ namespace sql
 
             else if (eValue.GetType() == System.Type.GetType("System.Double"))
             {
-                // Convert.ToString uses the current culture here and not cultureFrench, so a
-                // culture with a comma decimal turns 2.5 into "2,5". SQL Server then sees two
-                // values, and the INSERT column count no longer matches.
-                return System.Convert.ToString((Double)eValue);
+                // The invariant culture keeps the decimal point, so 2.5 stays "2.5" under any
+                // current culture and SQL Server reads one value.
+                return System.Convert.ToString((Double)eValue, CultureInfo.InvariantCulture);
             }
 
             else if (eValue.GetType() == System.Type.GetType("System.Int16"))

@@ -21,6 +21,21 @@ public class ConversionTests
     }
 
     [Fact]
+    public void ConvertVS2SQLType_KeepsDecimalPointUnderCommaCulture()
+    {
+        CultureInfo saved = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
+            Assert.Equal("2.5", ImportDataBase.ConvertVS2SQLType(2.5));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = saved;
+        }
+    }
+
+    [Fact]
     public void Datatable_StripsNamedColumnsAndKeepsTheRest()
     {
         DataTable dt = Columns("FK_TruongID", "FK_DanTocID", "NhapThangNam", "NhapNam", "IsDelete", "HocLuc", "HoTen");
