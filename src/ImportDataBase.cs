@@ -125,9 +125,8 @@ namespace sql
         public static string ConvertVS2SQLType(Object eValue)
         {
 
-            // A null eValue throws here, because GetType is called on it. DBNull, decimal, Guid,
-            // byte and any other type that is not listed fall through to the final branch and are
-            // written as NULL.
+            // A null eValue throws here, because GetType is called on it. DBNull and any other
+            // type that is not listed fall through to the final branch and are written as NULL.
             if (eValue.GetType() == System.Type.GetType("System.String"))
             {
                 // The N prefix keeps Unicode characters such as Vietnamese diacritics. Doubling
@@ -172,6 +171,16 @@ namespace sql
                 // part survives as yyyyMMdd, for example '20240105', and this form reads the same
                 // whatever the server's language setting is.
                 return "'" + TimeZoneInfo.ConvertTimeBySystemTimeZoneId((DateTime)eValue, "SE Asia Standard Time").ToString("yyyyMMdd") + "'";
+            }
+
+            else if (eValue.GetType() == System.Type.GetType("System.Decimal") || eValue.GetType() == System.Type.GetType("System.Single") || eValue.GetType() == System.Type.GetType("System.Byte"))
+            {
+                return System.Convert.ToString(eValue, CultureInfo.InvariantCulture);
+            }
+
+            else if (eValue.GetType() == System.Type.GetType("System.Guid"))
+            {
+                return "'" + System.Convert.ToString(eValue) + "'";
             }
 
             else

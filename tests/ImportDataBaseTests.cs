@@ -16,6 +16,8 @@ public class ConversionTests
         Assert.Equal("-8", ImportDataBase.ConvertVS2SQLType(-8));
         Assert.Equal("9000000000", ImportDataBase.ConvertVS2SQLType(9000000000L));
         Assert.Equal("'True'", ImportDataBase.ConvertVS2SQLType(true));
+        Assert.Equal("255", ImportDataBase.ConvertVS2SQLType((byte)255));
+        Assert.Equal("'6f9619ff-8b86-d011-b42d-00c04fc964ff'", ImportDataBase.ConvertVS2SQLType(new Guid("6F9619FF-8B86-D011-B42D-00C04FC964FF")));
         Assert.Equal("'20240105'", ImportDataBase.ConvertVS2SQLType(new DateTime(2024, 1, 4, 20, 0, 0, DateTimeKind.Utc)));
         Assert.Equal("NULL", ImportDataBase.ConvertVS2SQLType(DBNull.Value));
     }
@@ -28,6 +30,8 @@ public class ConversionTests
         {
             CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
             Assert.Equal("2.5", ImportDataBase.ConvertVS2SQLType(2.5));
+            Assert.Equal("8.75", ImportDataBase.ConvertVS2SQLType(8.75m));
+            Assert.Equal("1.25", ImportDataBase.ConvertVS2SQLType(1.25f));
         }
         finally
         {
