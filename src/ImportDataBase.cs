@@ -271,12 +271,12 @@ namespace sql
         }
         /// <summary>
         /// Removing FK_DanTocID, NhapThangNam, NhapNam or IsDelete throws ArgumentException if that
-        /// column is missing, so the table must contain all four. The columns in namee are removed
+        /// column is missing, so the table must contain all four. The columns in optionalColumns are removed
         /// only when they are present.
         /// </summary>
         public static void Datatable(DataTable dt)
         {
-            string[] namee = { "FK_LuaHocSinhID", "FK_ChucVuLopID", "FK_ChucVuDoanTheID",
+            string[] optionalColumns = { "FK_LuaHocSinhID", "FK_ChucVuLopID", "FK_ChucVuDoanTheID",
                                "FK_MonHocNghePhoThongID", "FK_ChungChiNgheDaCoID",              
                                "FK_NgoaiNguID", "FK_NgoaiNguThu2ID", "FK_HocLucID",
                                "FK_HocSinhID","FK_NamHocID","FK_HocKyID",
@@ -287,7 +287,7 @@ namespace sql
             dt.Columns.Remove("NhapThangNam");
             dt.Columns.Remove("NhapNam");
             dt.Columns.Remove("IsDelete");
-            foreach (string name in namee)
+            foreach (string name in optionalColumns)
             {
                 if (dt.Columns[name] != null)
                     dt.Columns.Remove(name);
