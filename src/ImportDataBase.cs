@@ -219,13 +219,13 @@ namespace sql
 
         public static DataTable GetTable(SqlConnection sqlConn, String strSelect)
         {
-            DataTable m_dt = new DataTable();
+            DataTable dt = new DataTable();
 
             SqlDataAdapter dtAdapter = new SqlDataAdapter(strSelect, sqlConn);
 
-            dtAdapter.Fill(m_dt);
+            dtAdapter.Fill(dt);
 
-            return m_dt;
+            return dt;
         }
 
         /// <summary>
