@@ -80,11 +80,9 @@ namespace sql
                 
         public static void InsertTableIntoDatabase(string TableName, DataSet ds, SqlConnection sqlConn)
         {
-            DataTable dt = new DataTable();
-
             // ds.Tables[TableName] returns null for an unknown name, and the loop below then
-            // throws. The DataTable created above is discarded without being used.
-            dt = ds.Tables[TableName];
+            // throws.
+            DataTable dt = ds.Tables[TableName];
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -258,9 +256,7 @@ namespace sql
         /// <returns>Is it imported or not</returns>
         public static bool CheckImportedData(SqlConnection sqlConn, string truongid, string hockyid, string namhocid)
         {
-            DataTable dt = new DataTable();
-
-            dt = GetTable(sqlConn, "SELECT * FROM HS_KiemTraDuLieu WHERE FK_TruongID = '" + EscapeSql(truongid) + "' AND FK_NamHocID = '" + EscapeSql(namhocid) + "' AND FK_HocKyID = '" + EscapeSql(hockyid) + "'");
+            DataTable dt = GetTable(sqlConn, "SELECT * FROM HS_KiemTraDuLieu WHERE FK_TruongID = '" + EscapeSql(truongid) + "' AND FK_NamHocID = '" + EscapeSql(namhocid) + "' AND FK_HocKyID = '" + EscapeSql(hockyid) + "'");
 
             // The row contents are never read; the method only reports whether at least one row
             // matches the school, year and term.
