@@ -8,7 +8,7 @@ namespace sql
 {
     public static class ImportDataBase
     {
-        public static CultureInfo cultureFrench = new System.Globalization.CultureInfo("fr-FR");
+        public static CultureInfo cultureFrench = new CultureInfo("fr-FR");
 
         /// <summary>
         /// This Function will exec a non-query command.
